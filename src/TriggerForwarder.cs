@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TriggerForwarder : MonoBehaviour
+{
+    public MonoBehaviour beh;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        beh.SendMessage("OnTriggerEnter", other);
+    }
+}
