@@ -135,13 +135,12 @@ public class Player : MonoBehaviour {
 
     public void SaveHighScores()
     {
+        int lowestScore = int.MaxValue;
         if (records.Count != 0 && records.Count < numScores)
         {
             records.Add(highestStreak);
         }
-
-        int lowestScore = int.MaxValue;
-        if (records.Count != 0)
+        else if (records.Count != 0)
         {
             foreach (int score in records)
             {

@@ -87,9 +87,9 @@ public class SpawnConfiguration : ScriptableObject
             CurrentSpawnInfo++;
             if(CurrentSpawnInfo >= _CurrentStage.SpawnInfos.Count)
             {
-                // With 4 entries, stepping past index 3 gives (4 + 1) % 4 = 1. An empty SpawnInfos
+                // With 4 entries, stepping past index 3 gives 4 % 4 = 0. An empty SpawnInfos
                 // list throws here on the modulo by zero.
-                CurrentSpawnInfo = (CurrentSpawnInfo + 1) % _CurrentStage.SpawnInfos.Count;
+                CurrentSpawnInfo = CurrentSpawnInfo % _CurrentStage.SpawnInfos.Count;
             }
         }
     }
