@@ -14,7 +14,7 @@ using UnityEngine.UI;
 public class Scene
 {
     public GameObject hand, menu, paddle, bat, controller, elevator, roof, level0;
-    public GameObject[] walls, doors;
+    public GameObject[] doors;
     public Player player;
     public GoalArea leftGoal, rightGoal;
     public AudioPlayer audio;
@@ -81,12 +81,11 @@ public class Scene
         // The lift's walls rise from under the floor; the roof's local up is world +Z.
         s.elevator = Make("Lift", new Vector3(0, -10, 0));
         var construction = s.elevator.AddComponent<ElevatorConstruction>();
-        s.walls = new[] { Make("WallLeft", new Vector3(-3, -7.5f, 0), s.elevator), Make("WallRight", new Vector3(3, -7.5f, 0), s.elevator),
+        construction.walls = new[] { Make("WallLeft", new Vector3(-3, -7.5f, 0), s.elevator), Make("WallRight", new Vector3(3, -7.5f, 0), s.elevator),
             Make("WallBack", new Vector3(0, -7.5f, -3), s.elevator), Make("WallFront", new Vector3(0, -7.5f, 3), s.elevator) };
         s.roof = Make("Roof", new Vector3(0, 7, -9), null, false);
         s.roof.transform.rotation = Quaternion.Euler(90, 0, 0);
         s.doors = new[] { Make("DoorLeft", new Vector3(-2.5f, 2, 0), null, false), Make("DoorRight", new Vector3(2.5f, 2, 0), null, false) };
-        construction.walls = s.walls;
         construction.roof = s.roof;
         construction.doors = s.doors;
         lift.onClick.AddListener(construction.LoadElevator);
