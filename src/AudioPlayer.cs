@@ -18,6 +18,8 @@ public class AudioPlayer : MonoBehaviour
 
     private bool fadingMusic;
     private bool fadingAmbient;
+    private Coroutine musicFade;
+    private Coroutine ambientFade;
 
     [Tooltip("This should be assigned to the music AudioSource. It should be set to loop, and have the music set as it's clip.")]
     public AudioSource music;
@@ -105,16 +107,18 @@ public class AudioPlayer : MonoBehaviour
     // Smoothly fades the music on or off.
     public void ChangeMusicState(bool setTo)
     {
-        // While a fade is running no second coroutine starts, and the volume jumps to the target
-        // instead.
+        // While a fade is running no second coroutine starts: the running one is stopped, and the
+        // volume jumps to the target instead.
         if(!setTo)
         {
             if (!fadingMusic)
             {
-                StartCoroutine(FadeVolume(music, false, 0, true));
+                musicFade = StartCoroutine(FadeVolume(music, false, 0, true));
             }
             else
             {
+                StopCoroutine(musicFade);
+                fadingMusic = false;
                 music.volume = 0;
             }
         }
@@ -122,10 +126,12 @@ public class AudioPlayer : MonoBehaviour
         {
             if (!fadingMusic)
             {
-                StartCoroutine(FadeVolume(music, true, MusicVolume, true));
+                musicFade = StartCoroutine(FadeVolume(music, true, MusicVolume, true));
             }
             else
             {
+                StopCoroutine(musicFade);
+                fadingMusic = false;
                 music.volume = MusicVolume;
             }
         }
@@ -139,10 +145,12 @@ public class AudioPlayer : MonoBehaviour
             if (!fadingAmbient)
             {
                 // Ambient fades to 0.05 rather than silence, so it stays faintly audible.
-                StartCoroutine(FadeVolume(ambient, false, 0.05f, false));
+                ambientFade = StartCoroutine(FadeVolume(ambient, false, 0.05f, false));
             }
             else
             {
+                StopCoroutine(ambientFade);
+                fadingAmbient = false;
                 ambient.volume = 0.05f;
             }
         }
@@ -150,10 +158,12 @@ public class AudioPlayer : MonoBehaviour
         {
             if (!fadingAmbient)
             {
-                StartCoroutine(FadeVolume(ambient, true, AmbientVolume, false));
+                ambientFade = StartCoroutine(FadeVolume(ambient, true, AmbientVolume, false));
             }
             else
             {
+                StopCoroutine(ambientFade);
+                fadingAmbient = false;
                 ambient.volume = AmbientVolume;
             }
         }

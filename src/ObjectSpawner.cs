@@ -40,8 +40,7 @@ public class ObjectSpawner : MonoBehaviour
     // Messy temporary upate for developing the spawn configuration
 	void Update ()
     {
-        // Each press resets the config and adds another Invoke chain, so pressing space while
-        // firing runs two chains on one config.
+        // Each press cancels the running Invoke chain and starts the config again.
         if (Input.GetKeyDown("space"))
         {
             CommenceFiring();
@@ -55,6 +54,7 @@ public class ObjectSpawner : MonoBehaviour
         // and lands on the first SpawnInfo.
         spawnConfig.Reset();
         spawnConfig.NextSpawnInfo();
+        CancelInvoke("OnSpawn");
         // "OnSpawn" is looked up by name, so renaming the method stops spawning.
         Invoke("OnSpawn", spawnConfig.GetCurrentSpawn_Delay());
     }

@@ -91,6 +91,7 @@ public class Spawner : MonoBehaviour {
     public void StopFiring()
     {
         firing = false;
+        CancelInvoke("SpawnObject");
     }
 
     public GameObject RandomObject()

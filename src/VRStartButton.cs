@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 public class VRStartButton : MonoBehaviour {
     public GameObject controller;
+    private bool triggerWasPressed;
 
     private void Update()
     {
@@ -13,11 +14,12 @@ public class VRStartButton : MonoBehaviour {
         {
             if (hit.collider.tag == "Button")
             {
-                if (triggerButtonPressed)
+                if (triggerButtonPressed && !triggerWasPressed)
                 {
                     hit.collider.gameObject.GetComponent<Button>().onClick.Invoke();
                 }
             }
         }
+        triggerWasPressed = triggerButtonPressed;
     }
 }

@@ -15,18 +15,10 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static int frame;
-
-        class Routine
-        {
-            public MonoBehaviour owner;
-            public IEnumerator body;
-            public int frame;
-            public float until;
-        }
 
         // Runs one frame.
         public static void Step()
@@ -112,15 +104,16 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours() => Find<MonoBehaviour>();
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
         {
-            var routine = new Routine { owner = owner, body = body };
+            var routine = new Coroutine { owner = owner, body = body };
             if (Advance(routine))
                 routines.Add(routine);
+            return routine;
         }
 
         // Runs a coroutine to its next yield: null waits for the next frame, WaitForSeconds for its time.
-        static bool Advance(Routine routine)
+        static bool Advance(Coroutine routine)
         {
             if (!routine.body.MoveNext())
                 return false;
@@ -188,5 +181,14 @@ namespace UnityEngine
                 c.destroyed = true;
             objects.Remove(gameObject);
         }
+    }
+
+    // A running coroutine, as StartCoroutine hands it out.
+    public sealed class Coroutine
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator body;
+        internal int frame;
+        internal float until;
     }
 }

@@ -112,9 +112,11 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public void StartCoroutine(IEnumerator routine) => FrameLoop.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(IEnumerator routine) => FrameLoop.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) => FrameLoop.routines.Remove(routine);
         // Calls the method, private too, by name once its delay has passed.
         public void Invoke(string methodName, float time) => FrameLoop.invokes.Add((this, methodName, Time.time + time));
+        public void CancelInvoke(string methodName) => FrameLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -42,8 +42,8 @@ public class GameTests : Play
         Wait(4.6f);
         Assert.False(scene.roof.activeSelf || scene.doors[0].activeSelf || scene.doors[1].activeSelf);
         Assert.True(scene.elevator.transform.position.y <= -10);
-        // The Spawner, at y 3, fires as soon as the walls are down.
-        Assert.Contains(spawned, s => s.from.y == 3);
+        // The Spawner, at y 3, fires as soon as the walls are down, once for the held trigger.
+        Assert.Single(spawned, s => s.from.y == 3);
     }
 
     [Fact]
@@ -101,8 +101,10 @@ public class GameTests : Play
         }
         for (int i = 1; i < shots.Count; i++)
             Assert.InRange(shots[i].time - shots[i - 1].time, 2, 4.02f);
-        // Many goals speed the rate up, down to the 0.3 floor.
+        // Many goals speed the rate up, down to the 0.3 floor; a restart leaves no spawn pending.
         scene.player.goalsScored = 200;
+        scene.spawner.StopFiring();
+        scene.spawner.StartFiring();
         int before = shots.Count;
         Wait(10);
         shots = spawned.Where(s => s.from.y == 3).Skip(before).ToList();
@@ -257,6 +259,14 @@ public class GameTests : Play
         audio.ChangeMusicState(true);
         Wait(0.6f);
         Assert.Equal(0.4f, audio.music.volume);
+        // Turned on again during a fade, the volume jumps to the level and stays there.
+        audio.ChangeMusicState(false);
+        audio.ChangeAmbientState(true);
+        Wait(0.1f);
+        audio.ChangeMusicState(true);
+        audio.ChangeAmbientState(false);
+        Wait(0.6f);
+        Assert.Equal((0.4f, 0.05f), (audio.music.volume, audio.ambient.volume));
         scene = Scene.Game();
         Wait(1 / 60f);
         Assert.Equal(0.4f, scene.audio.music.volume);
@@ -270,5 +280,22 @@ public class GameTests : Play
         Assert.Contains("  text: Version: 1.0\n", log.ToString());
         var notes = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "1.0.txt"));
         Assert.Contains("  text: " + notes.Replace("\n", "\\n") + "\n", log.ToString());
+        // Version 1.10.2 takes the notes for 1.10.
+        var settings = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "ProjectSettings.asset");
+        var tenNotes = Path.Combine(AppContext.BaseDirectory, "Resources", "1.10.txt");
+        var saved = File.ReadAllText(settings);
+        try
+        {
+            File.WriteAllText(settings, saved.Replace("bundleVersion: 1.0", "bundleVersion: 1.10.2"));
+            File.WriteAllText(tenNotes, "Notes 1.10");
+            scene = Scene.Game();
+            Do("wait 0.02", "show");
+            Assert.Contains("  text: Notes 1.10\n", log.ToString());
+        }
+        finally
+        {
+            File.WriteAllText(settings, saved);
+            File.Delete(tenNotes);
+        }
     }
 }

@@ -32,9 +32,9 @@ public abstract class Play : IDisposable
             scene.Do(line);
     }
 
-    // Points the controller at a menu button, pulls the trigger for one frame, then lowers the hand
+    // Points the controller at a menu button, holds the trigger for six frames, then lowers the hand
     // out of the objects' way.
-    protected void Press(string button) => Do(button == "Start" ? "hand -0.5 1.5 0" : "hand 0.5 1.5 0", "trigger 1", "wait 0.02", "trigger 0", "hand 0 -5 0");
+    protected void Press(string button) => Do(button == "Start" ? "hand -0.5 1.5 0" : "hand 0.5 1.5 0", "trigger 1", "wait 0.1", "trigger 0", "hand 0 -5 0");
 
     protected void Wait(float seconds)
     {
