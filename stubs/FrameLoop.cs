@@ -40,13 +40,13 @@ namespace UnityEngine
             Triggers();
             foreach (var b in Behaviours().Where(b => b.enabled && b.started))
                 Call(b, "Update", null);
+            // A call cancelled, or a coroutine stopped, earlier in this frame does not run.
             foreach (var invoke in invokes.Where(i => i.due <= Time.time).ToList())
             {
-                invokes.Remove(invoke);
-                if (invoke.owner)
+                if (invokes.Remove(invoke) && invoke.owner)
                     Call(invoke.owner, invoke.method, null);
             }
-            foreach (var routine in routines.ToList())
+            foreach (var routine in routines.ToList().Where(routines.Contains))
             {
                 // A coroutine stops when its GameObject goes inactive.
                 if (!routine.owner || !routine.owner.gameObject.activeInHierarchy)
