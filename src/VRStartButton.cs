@@ -7,8 +7,7 @@ public class VRStartButton : MonoBehaviour {
 
     private void Update()
     {
-        bool triggerButtonPressed = false;
-        triggerButtonPressed = OVRInput.Get(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.Active) > 0;
+        bool triggerButtonPressed = OVRInput.Get(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.Active) > 0;
 
         if (Physics.Raycast(controller.transform.position, controller.transform.forward, out RaycastHit hit, 100f))
         {
