@@ -51,8 +51,7 @@ public class Paddle : MonoBehaviour {
             index = 0;
         }
 
-        Vector3 averageLocation;
-        averageLocation = new Vector3();
+        Vector3 averageLocation = new Vector3();
         foreach (Vector3 v3 in averagePos)
         {
             averageLocation += v3;
@@ -96,8 +95,7 @@ public class Paddle : MonoBehaviour {
                 Debug.DrawRay(fly.transform.position, surfaceVelocity, Color.blue, 1f);
                 #endregion
 
-                Vector3 averageLocation;
-                averageLocation = new Vector3();
+                Vector3 averageLocation = new Vector3();
                 foreach (Vector3 v3 in averagePos)
                 {
                     averageLocation += v3;
