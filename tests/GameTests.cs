@@ -119,7 +119,6 @@ public class GameTests : Play
         Score(true);
         Assert.Equal(2, scene.player.goalsScored);
         Assert.Equal("1 GOAL\nSTREAK!!!", scene.player.score.text);
-        Do("hand 0 -5 0");
         var miss = Next();
         while (miss)
             Wait(1 / 60f);

@@ -40,7 +40,7 @@ public abstract class Play : IDisposable
     {
         for (int i = (int)MathF.Round(seconds * 60); i > 0; i--)
         {
-            Do("wait 0.0167");
+            FrameLoop.Step();
             foreach (var fly in FrameLoop.Find<FlyingObject>().Where(f => !spawned.Any(s => s.fly == f)))
                 spawned.Add((fly, fly.transform.position, Time.time));
         }
